@@ -85,7 +85,7 @@ namespace AutoMD5
             {
                 foreach (DirectoryInfo info in infoList)
                 {
-                    folderPath = sourcePath  + "\\" + info.Name;
+                    folderPath = Path.Combine(sourcePath, info.Name);
                     ProcessMD5Encrypt(folderPath);
                 }                              
             }
