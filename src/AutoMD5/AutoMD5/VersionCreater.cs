@@ -48,7 +48,7 @@ namespace AutoMD5
             {
                 FileStream fs = null;
 
-                StreamWriter sr = null;
+                StreamWriter sw = null;
 
                 if (!File.Exists(outputPath))
                 {
@@ -59,11 +59,11 @@ namespace AutoMD5
                     fs = new FileStream(outputPath, FileMode.Truncate, FileAccess.Write);
                 }
 
-                sr = new StreamWriter(fs);
+                sw = new StreamWriter(fs);
 
-                sr.WriteLine(sbContent.ToString().Replace("\\","/"));
+                sw.WriteLine(sbContent.ToString().Replace("\\","/"));
 
-                sr.Close();
+                sw.Close();
                 fs.Close();
             }
 
